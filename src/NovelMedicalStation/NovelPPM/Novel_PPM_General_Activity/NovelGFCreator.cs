@@ -1,0 +1,38 @@
+using NovelGeneralCreatorNS;
+using NovelPPMGeneralActivityNS.Activity;
+
+
+namespace NovelPPMGeneralActivityNS
+{
+    public class NovelGFCreator : INovelGeneralCreator
+    {
+        private string[] SupportClassNames = new string[] { "NovelPPMGeneralActivity"  };
+
+        public string[] GFClassList
+        {
+            get
+            {
+                return SupportClassNames;
+            }
+
+            set
+            {
+         
+            }
+        }
+
+        //Remark 构造含有参数的活件对象
+        public object CreateObject(string strClassName)
+        {
+            object pRes = null;
+            switch (strClassName)
+            {
+                case "NovelPPMGeneralActivity":
+                     NovelGeneralActivity.NovelGeneralActivity pGa = new NovelPPMGeneralActivityNS.Activity.NovelPPMGeneralActivity();
+                     pRes = pGa;
+                    break;
+            }
+            return pRes;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace NovelPPMGeneralActitity.Tools
+{
+    public class CStandby
+    {
+    }
+}

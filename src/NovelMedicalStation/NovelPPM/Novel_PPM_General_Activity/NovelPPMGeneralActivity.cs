@@ -81,7 +81,7 @@ namespace NovelPPMGeneralActivityNS.Activity
 
             _BoxBtn.Click += Button_Click;
             _BoxBtn.SetValue(Grid.RowProperty, 1);
-            novelPPMCtrls.MianPanel.Children.Add(_BoxBtn);
+            novelPPMCtrls.MainPanel.Children.Add(_BoxBtn);
         }
 
         public void BtnIsVisbed(System.Windows.Controls.UIElementCollection uiControls,bool _IsVisbed)

@@ -57,10 +57,10 @@ namespace NovelPPMGeneralActivityNS.Activity
             int iRes = base.Init();
             if (iRes == 0)
             {
-                Inint();
+                InitSpectImage();
 
                 InitTableImage();
-                InintBox();
+                InitBox();
                 //绑定PPM显示界面自定义控件
                 AddScanParamControl(novelPPMCtrls);
                 
@@ -68,7 +68,7 @@ namespace NovelPPMGeneralActivityNS.Activity
             return iRes;
         }
 
-        private void InintBox()
+        private void InitBox()
         {
 
             Button _BoxBtn = new Button();
@@ -111,7 +111,7 @@ namespace NovelPPMGeneralActivityNS.Activity
             }
         }
 
-        private void Inint()
+        private void InitSpectImage()
         {
             //探头反馈用户控件
             novelSPECTFrontView.Width = 200;

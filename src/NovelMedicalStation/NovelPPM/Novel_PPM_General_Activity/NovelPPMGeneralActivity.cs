@@ -131,9 +131,9 @@ namespace NovelPPMGeneralActivityNS.Activity
             novelPPMCtrls.TableImage.Children.Remove(SideViewControl);
             novelPPMCtrls.TableImage.Children.Add(SideViewControl);
         }
-        string _upotion { get; set; }
+        string _position { get; set; }
         string _fspeed { get; set; }
-        Int64 Num { get; set; }
+        Int64 MotionCmdStatus { get; set; }
 
 
         /// <summary>
@@ -212,13 +212,13 @@ namespace NovelPPMGeneralActivityNS.Activity
                 {
                     if(item.EAxis == MotionAxis.TableVertical1)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.UpPressValue = Math.Round(Convert.ToDouble(_upotion),1).ToString();
+                            NovelPPMCtrlsViewModel.Instance.UpPressValue = Math.Round(Convert.ToDouble(_position),1).ToString();
 
-                            if(Convert.ToDouble(_upotion) != 0)
+                            if(Convert.ToDouble(_position) != 0)
                             {
                                 Application.Current.Dispatcher.Invoke((Action)(() =>
                                 {
@@ -229,12 +229,12 @@ namespace NovelPPMGeneralActivityNS.Activity
                     }
                     if (item.EAxis == MotionAxis.TableVertical2)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.DownPressValue = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
-                            if(Convert.ToDouble(_upotion) != 0)
+                            NovelPPMCtrlsViewModel.Instance.DownPressValue = Math.Round(Convert.ToDouble(_position), 1).ToString();
+                            if(Convert.ToDouble(_position) != 0)
                             {
                                 Application.Current.Dispatcher.Invoke((Action)(() =>
                                 {
@@ -246,12 +246,12 @@ namespace NovelPPMGeneralActivityNS.Activity
                     }
                     if (item.EAxis == MotionAxis.TableUp)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.LeftPressValue = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
-                            if (Convert.ToDouble(_upotion) != 0)
+                            NovelPPMCtrlsViewModel.Instance.LeftPressValue = Math.Round(Convert.ToDouble(_position), 1).ToString();
+                            if (Convert.ToDouble(_position) != 0)
                             {
                                 Application.Current.Dispatcher.Invoke((Action)(() =>
                                 {
@@ -262,79 +262,79 @@ namespace NovelPPMGeneralActivityNS.Activity
                     }
                     if (item.EAxis == MotionAxis.TableDown)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.RightPressValue = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
+                            NovelPPMCtrlsViewModel.Instance.RightPressValue = Math.Round(Convert.ToDouble(_position), 1).ToString();
                         }
                     }
                     if (item.EAxis == MotionAxis.SPECT1X)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.SinX1 = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
+                            NovelPPMCtrlsViewModel.Instance.SinX1 = Math.Round(Convert.ToDouble(_position), 1).ToString();
                         }
                     }
                     if (item.EAxis == MotionAxis.SPECT1Y)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.SinY1 = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
+                            NovelPPMCtrlsViewModel.Instance.SinY1 = Math.Round(Convert.ToDouble(_position), 1).ToString();
                         }
                     }
                     if (item.EAxis == MotionAxis.SPECT2X)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.SinX2 = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
+                            NovelPPMCtrlsViewModel.Instance.SinX2 = Math.Round(Convert.ToDouble(_position), 1).ToString();
                         }
                     }
                     if (item.EAxis == MotionAxis.SPECT2Y)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.SinY2 = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
+                            NovelPPMCtrlsViewModel.Instance.SinY2 = Math.Round(Convert.ToDouble(_position), 1).ToString();
                         }
                     }
                     if (item.EAxis == MotionAxis.SPECT1A)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.SinA1 = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
+                            NovelPPMCtrlsViewModel.Instance.SinA1 = Math.Round(Convert.ToDouble(_position), 1).ToString();
                         }
                     }
                     if (item.EAxis == MotionAxis.SPECT2A)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.SinA2 = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
+                            NovelPPMCtrlsViewModel.Instance.SinA2 = Math.Round(Convert.ToDouble(_position), 1).ToString();
                         }
                     }
                     if (item.EAxis == MotionAxis.SPECTRotation)
                     {
-                        _upotion = item.FPosition.ToString();
+                        _position = item.FPosition.ToString();
                         _fspeed = item.FSpeed.ToString();
-                        if (_upotion != null && _fspeed != null)
+                        if (_position != null && _fspeed != null)
                         {
-                            NovelPPMCtrlsViewModel.Instance.SinGantry = Math.Round(Convert.ToDouble(_upotion), 1).ToString();
+                            NovelPPMCtrlsViewModel.Instance.SinGantry = Math.Round(Convert.ToDouble(_position), 1).ToString();
                         }
                     }
                     if (item.EAxis == MotionAxis.SPECTMotion)
                     {
-                        Num = (Int64)item.NMotionCmdStatus;
+                        MotionCmdStatus = (Int64)item.NMotionCmdStatus;
                     }
                     Application.Current.Dispatcher.Invoke((Action)(() =>
                     {
@@ -348,7 +348,7 @@ namespace NovelPPMGeneralActivityNS.Activity
                         Convert.ToDouble(NovelPPMCtrlsViewModel.Instance.SinA2));
 
                     }));
-                    _upotion = null;
+                    _position = null;
                     _fspeed = null;
                 }
             }

@@ -84,13 +84,13 @@ namespace NovelPPMGeneralActivityNS.Activity
             novelPPMCtrls.MainPanel.Children.Add(_BoxBtn);
         }
 
-        public void BtnIsVisbed(System.Windows.Controls.UIElementCollection uiControls,bool _IsVisbed)
+        public void BtnIsEnabled(System.Windows.Controls.UIElementCollection uiControls,bool _IsEnabled)
         {
             if (uiControls != null)
             {
                 foreach (var item in uiControls)
                 {
-                    (item as Button).IsEnabled = _IsVisbed;
+                    (item as Button).IsEnabled = _IsEnabled;
                 }
             }
         }
@@ -358,10 +358,10 @@ namespace NovelPPMGeneralActivityNS.Activity
             {
                 try
                 {
-                    PPMThreeViewCtrlInfo logInfo = PPMThreeViewCtrlInfo.Parser.ParseFrom(message.pData);
-                    CTEnable = logInfo.BIsUseCTPosition;
+                    PPMThreeViewCtrlInfo threeViewCtrlInfo = PPMThreeViewCtrlInfo.Parser.ParseFrom(message.pData);
+                    CTEnable = threeViewCtrlInfo.BIsUseCTPosition;
                     UpdateCommandState("StartAcqCommand", eSPECTScanWidgetCommandState.Enabled);
-                    if (!logInfo.BIsUseCTPosition)
+                    if (!threeViewCtrlInfo.BIsUseCTPosition)
                     {
                         NovelSPECTScanImagePanel _SPECTScanImagePanel = null;
                         for (int i = 0; i < EnergyBandNum; i++)

@@ -201,7 +201,7 @@ namespace NovelPPMGeneralActivityNS.Activity
 
                 NovelPPMCtrlsViewModel.Instance.NRemainingTime = _NRemainingTime;
                 NovelPPMCtrlsViewModel.Instance.NRateOfProgress = _NRateOfProgress;
-                NovelPPMCtrlsViewModel.Instance.RemainGamme = (int)CommonRealTimeAcqInfo.NRemainingTime;
+                NovelPPMCtrlsViewModel.Instance.RemainGamma = (int)CommonRealTimeAcqInfo.NRemainingTime;
 
             }
             if (messageID == "MotionManager_RealTimeMoitonInfo_Event")

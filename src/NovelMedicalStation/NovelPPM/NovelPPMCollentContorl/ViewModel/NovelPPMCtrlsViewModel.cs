@@ -40,11 +40,11 @@ namespace NovelPPMCollentContorl.ViewModel
         /// </summary>
         public int NRateOfProgress { get { return _NRateOfProgress; } set { SetValue(ref _NRateOfProgress, value); } }
 
-        private int _RemainGamme;
+        private int _RemainGamma;
         /// <summary>
         /// 剩余计数
         /// </summary>
-        public int RemainGamme { get { return _RemainGamme; } set { SetValue(ref _RemainGamme, value); } }
+        public int RemainGamma { get { return _RemainGamma; } set { SetValue(ref _RemainGamma, value); } }
         #endregion
 
         #region 检查床位置

@@ -28,8 +28,7 @@ namespace NovelPPMGeneralActivityNS
             switch (strClassName)
             {
                 case "NovelPPMGeneralActivity":
-                     NovelGeneralActivity.NovelGeneralActivity pGa = new NovelPPMGeneralActivityNS.Activity.NovelPPMGeneralActivity();
-                     pRes = pGa;
+                    pRes = new NovelPPMGeneralActivity();
                     break;
             }
             return pRes;
